@@ -18,7 +18,7 @@ namespace HackTris
     /// SaveDone or LoadDone becomes true. They need a signed-in gamer at Input.playerIndex and
     /// otherwise open the sign-in pane.
     /// </summary>
-    public class Storage : Microsoft.Xna.Framework.Game
+    public class Storage
     {
         public bool SaveDone;
         public bool LoadDone;
