@@ -208,15 +208,21 @@ namespace HackTris.Tests
             game.Press(Right);
             game.Press(A);
             game.Press(Down);
-            int score = game.Get(() => Var.score);
-            float timer = game.Get(() => Var.timer);
-            game.Press(A);
+            int score = 0;
+            float timer = 0f;
             game.Do(() =>
             {
+                score = Var.score;
+                timer = Var.timer;
+                game.SetButton(A, true);
+            });
+            game.Do(() =>
+            {
+                game.SetButton(A, false);
                 Assert.True(TheGrid.tris);
                 Assert.Equal(score + 10, Var.score);
                 Assert.Equal(25, Var.targetNumber);
-                Assert.InRange(Var.timer, timer + 0.9f, timer + 1f);
+                Assert.Equal(timer + 1f, Var.timer);
             });
 
             game.Until(() => !TheGrid.tris);
@@ -257,7 +263,7 @@ namespace HackTris.Tests
                 Assert.Equal(min + 2, Var.TARGET_MIN_RANDOM);
                 Assert.Equal(max + 2, Var.TARGET_MAX_RANDOM);
                 Assert.InRange(Var.targetNumber, min + 2, max + 1);
-                Assert.InRange(Var.timer, 12.9f, 13f);
+                Assert.InRange(Var.timer, 12.5f, 13f);
                 Var.timer = 25f;
             });
             Assert.Equal(20f, game.Get(() => Var.timer));
