@@ -277,8 +277,8 @@ namespace HackTris.EngineLib {
         }
 
         /// <summary>
-        /// Dials point at -30 for volume 1, 30 for volume 0, and 0 otherwise; the toggles above set
-        /// 0.5, which shows as 0.
+        /// Dials point at -30 degrees for volume 1, 30 for volume 0, and 0 otherwise; the toggles
+        /// above set 0.5, which shows as 0.
         /// </summary>
         public void OptionsDraw(SpriteBatch b)
         {
@@ -289,19 +289,19 @@ namespace HackTris.EngineLib {
                 b.Draw(this.optionsSprite.texture, new Vector2(0f, -75f), Color.White);
                 if (HackTris.Game.Var.volume == 1f)
                 {
-                    angle = -30f;
+                    angle = MathHelper.ToRadians(-30f);
                 }
                 if (HackTris.Game.Var.volume == 0f)
                 {
-                    angle = 30f;
+                    angle = MathHelper.ToRadians(30f);
                 }
                 if (HackTris.Game.Var.sfx == 1f)
                 {
-                    angle2 = -30f;
+                    angle2 = MathHelper.ToRadians(-30f);
                 }
                 if (HackTris.Game.Var.sfx == 0f)
                 {
-                    angle2 = 30f;
+                    angle2 = MathHelper.ToRadians(30f);
                 }
                 // Rotation is around the texture centre so the dial turns in place.
                 b.Draw(this.bottoneRadiale.texture, new Vector2(600f, 245f), default(Rectangle?), Color.White, angle, new Vector2(this.bottoneRadiale.texture.Width / 2, this.bottoneRadiale.texture.Height / 2), 1.0f, SpriteEffects.None, 0.0f);

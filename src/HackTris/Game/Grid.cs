@@ -318,6 +318,7 @@ namespace HackTris.Game
         public void Reset(ContentManager c)
         {
             ready = false;
+            blinkCounter = 5;
             DeleteGrid();
             GenerateGrid(c);
         }

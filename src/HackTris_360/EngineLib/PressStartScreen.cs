@@ -69,10 +69,11 @@ namespace HackTris_360.EngineLib
                         }
                         else
                         {
-                            // With no gamer signed in on that pad the sign-in guide opens and the
-                            // loop stops; pressStart_done stays false, so the next Start press
-                            // tries again.
-                            Guide.ShowSignIn(1, false);
+                            // With no gamer signed in on that pad the sign-in guide opens, unless
+                            // it is already showing, and the loop stops; pressStart_done stays
+                            // false, so the next Start press tries again.
+                            if (!Guide.IsVisible)
+                                Guide.ShowSignIn(1, false);
                             break;
                         }
                     }
