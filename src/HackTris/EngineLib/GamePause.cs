@@ -2,6 +2,8 @@ namespace HackTris.EngineLib {
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
+    using HackTris.Game;
+    using HackTris_360.Game;
 
     /// <summary>
     /// Pause overlay with a second exit-confirmation screen; while paused, Run() is true.
@@ -23,7 +25,7 @@ namespace HackTris.EngineLib {
         {
             if (Input.Start && !this.showExit && !start)
             {
-                HackTris_360.Game.Sfx.b.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                Sfx.b.Play(Var.sfx, 0f, 0f);
                 this.start = true;
                 // Clears Start so the same press does not also close the pause in the check below.
                 Input.Start = false;
@@ -33,12 +35,12 @@ namespace HackTris.EngineLib {
             {
                 if (Input.B || Input.Start)
                 {
-                    HackTris_360.Game.Sfx.b.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.b.Play(Var.sfx, 0f, 0f);
                     this.start = false;
                 }
                 if (Input.Back)
                 {
-                    HackTris_360.Game.Sfx.a.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.a.Play(Var.sfx, 0f, 0f);
                     this.showExit = true;
                 }
             }
@@ -46,7 +48,7 @@ namespace HackTris.EngineLib {
             {
                 if (Input.A)
                 {
-                    HackTris_360.Game.Sfx.a.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.a.Play(Var.sfx, 0f, 0f);
                     // Confirming returns to the menu, removes the level, and clears both pause
                     // flags so the next game starts unpaused.
                     Scene.mainMenu.Start();
@@ -57,7 +59,7 @@ namespace HackTris.EngineLib {
                 // B on the confirmation goes back to the pause screen, not to the game.
                 if (Input.B)
                 {
-                    HackTris_360.Game.Sfx.b.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.b.Play(Var.sfx, 0f, 0f);
                     this.showExit = false;
                 }
             }

@@ -3,6 +3,8 @@ namespace HackTris.EngineLib {
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Media;
+    using HackTris.Game;
+    using HackTris_360.Game;
 
     /// <summary>
     /// Title menu state: a panel slides in from the right, then a cursor picks one of five buttons;
@@ -66,13 +68,13 @@ namespace HackTris.EngineLib {
         /// </summary>
         public void Load(ContentManager c)
         {
-            HackTris_360.Game.Sfx.Load(c);
+            Sfx.Load(c);
             this.texturePannelloMenu = c.Load<Texture2D>("MainMenu/pannello menu");
             this.posPannello = new Vector2(600f, 0f);
             this.textureSfondo = c.Load<Texture2D>("titolo");
             this.textureCursore = c.Load<Texture2D>("MainMenu/cursore");
             this.song1.Load(c, "Music/ingame01");
-            this.song1.Play(true, HackTris.Game.Var.volume);
+            this.song1.Play(true, Var.volume);
             this.optionsSprite.LoadContent(c, "MainMenu/options");
             this.bottoneRadiale.LoadContent(c, "MainMenu/bottone radiale");
             this.bottoneRadiale2.LoadContent(c, "MainMenu/bottone radiale");
@@ -98,7 +100,7 @@ namespace HackTris.EngineLib {
             {
                 if (Input.Down || Input.ThumbStick_Left_Down())
                 {
-                    HackTris_360.Game.Sfx.beep.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.beep.Play(Var.sfx, 0f, 0f);
                     this.posCursore.Y += 113f;
                     this.buttonSelected++;
                     // Moving past button 5 wraps to button 1 and its Y.
@@ -110,7 +112,7 @@ namespace HackTris.EngineLib {
                 }
                 if (Input.Up || Input.ThumbStick_Left_Up())
                 {
-                    HackTris_360.Game.Sfx.beep.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.beep.Play(Var.sfx, 0f, 0f);
                     this.posCursore.Y -= 113f;
                     this.buttonSelected--;
                     // Moving above button 1 wraps to button 5 at Y 528.
@@ -122,30 +124,30 @@ namespace HackTris.EngineLib {
                 }
                 if (Input.A && this.buttonSelected == 1)
                 {
-                    HackTris_360.Game.Sfx.a.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.a.Play(Var.sfx, 0f, 0f);
                     // Run() turns false here, which hands control from the menu to the level.
                     this.start = false;
                     this.song1.Stop();
-                    Scene.LoadLevel(c, gameTime, new HackTris.Game.Level1(), 2500);
+                    Scene.LoadLevel(c, gameTime, new Level1(), 2500);
                     // Score is reset only after the level is queued, and DataSaved is cleared so
                     // the next record can be saved.
-                    HackTris.Game.Var.score = 0;
+                    Var.score = 0;
                     this.DataSaved = false;
                 }
                 if (Input.A && this.buttonSelected == 2)
                 {
-                    HackTris_360.Game.Sfx.a.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.a.Play(Var.sfx, 0f, 0f);
                     this.HighScoreActive = true;
                 }
                 if (Input.A && this.buttonSelected == 4)
                 {
-                    HackTris_360.Game.Sfx.a.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.a.Play(Var.sfx, 0f, 0f);
                     this.CreditsActive = true;
                 }
                 if (Input.A && this.buttonSelected == 5)
                 {
-                    HackTris_360.Game.Sfx.a.Play(HackTris.Game.Var.sfx, 0f, 0f);
-                    HackTris.Game.Var.Exit = true;
+                    Sfx.a.Play(Var.sfx, 0f, 0f);
+                    Var.Exit = true;
                 }
             }
         }
@@ -176,7 +178,7 @@ namespace HackTris.EngineLib {
             this.buttonSelected = 1;
             this.posPannello = new Vector2(600f, 0f);
             MediaPlayer.Stop();
-            this.song1.Play(true, HackTris.Game.Var.volume);
+            this.song1.Play(true, Var.volume);
         }
 
         public bool Run()
@@ -219,46 +221,46 @@ namespace HackTris.EngineLib {
                 if (Input.Y)
                 {
                     int num = 0;
-                    if (HackTris.Game.Var.volume == 0.5f && num == 0)
+                    if (Var.volume == 0.5f && num == 0)
                     {
                         num = 1;
                     }
-                    if (HackTris.Game.Var.volume == 0f && num == 0)
+                    if (Var.volume == 0f && num == 0)
                     {
                         num = 2;
                     }
                     switch (num)
                     {
                         case 1:
-                            HackTris.Game.Var.volume = 0f;
+                            Var.volume = 0f;
                             // Music volume is pushed to MediaPlayer at once; sfx volume is only
                             // read when each effect plays.
-                            MediaPlayer.Volume = HackTris.Game.Var.volume;
+                            MediaPlayer.Volume = Var.volume;
                             break;
                         case 2:
-                            HackTris.Game.Var.volume = 0.5f;
-                            MediaPlayer.Volume = HackTris.Game.Var.volume;
+                            Var.volume = 0.5f;
+                            MediaPlayer.Volume = Var.volume;
                             break;
                     }
                 }
                 if (Input.X)
                 {
                     int num2 = 0;
-                    if (HackTris.Game.Var.sfx == 0.5f && num2 == 0)
+                    if (Var.sfx == 0.5f && num2 == 0)
                     {
                         num2 = 1;
                     }
-                    if (HackTris.Game.Var.sfx == 0f && num2 == 0)
+                    if (Var.sfx == 0f && num2 == 0)
                     {
                         num2 = 2;
                     }
                     switch (num2)
                     {
                         case 1:
-                            HackTris.Game.Var.sfx = 0f;
+                            Var.sfx = 0f;
                             break;
                         case 2:
-                            HackTris.Game.Var.sfx = 0.5f;
+                            Var.sfx = 0.5f;
                             break;
                     }
                 }
@@ -266,12 +268,12 @@ namespace HackTris.EngineLib {
             // Checked even when options are closed, since the main Update never handles button 3.
             if (Input.A && this.buttonSelected == 3 && this.posPannello.X <= 0f)
             {
-                HackTris_360.Game.Sfx.a.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                Sfx.a.Play(Var.sfx, 0f, 0f);
                 this.OptionsActive = true;
             }
             if (this.OptionsActive && Input.B)
             {
-                HackTris_360.Game.Sfx.b.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                Sfx.b.Play(Var.sfx, 0f, 0f);
                 this.OptionsActive = false;
             }
         }
@@ -287,19 +289,19 @@ namespace HackTris.EngineLib {
             if (this.OptionsActive)
             {
                 b.Draw(this.optionsSprite.texture, new Vector2(0f, -75f), Color.White);
-                if (HackTris.Game.Var.volume == 1f)
+                if (Var.volume == 1f)
                 {
                     angle = MathHelper.ToRadians(-30f);
                 }
-                if (HackTris.Game.Var.volume == 0f)
+                if (Var.volume == 0f)
                 {
                     angle = MathHelper.ToRadians(30f);
                 }
-                if (HackTris.Game.Var.sfx == 1f)
+                if (Var.sfx == 1f)
                 {
                     angle2 = MathHelper.ToRadians(-30f);
                 }
-                if (HackTris.Game.Var.sfx == 0f)
+                if (Var.sfx == 0f)
                 {
                     angle2 = MathHelper.ToRadians(30f);
                 }
@@ -337,11 +339,11 @@ namespace HackTris.EngineLib {
                 b.Draw(this.spriteScoresBackGround.texture, this.posHightScoreMenu, Color.White);
                 // A null gamertag is drawn as an empty string.
                 b.DrawString(this.fontHighScore, Input.gamer.Gamertag ?? "", new Vector2(this.posHightScoreMenu.X + 655f, 120f), Color.White);
-                b.DrawString(this.fontHighScore, string.Concat(HackTris.Game.Var.scoreRecord), new Vector2(this.posHightScoreMenu.X + 655f, 170f), Color.White);
+                b.DrawString(this.fontHighScore, string.Concat(Var.scoreRecord), new Vector2(this.posHightScoreMenu.X + 655f, 170f), Color.White);
                 // B is ignored until the panel has finished sliding in.
                 if (Input.B && this.posHightScoreMenu.X <= 0f)
                 {
-                    HackTris_360.Game.Sfx.b.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.b.Play(Var.sfx, 0f, 0f);
                     this.HighScoreActive = false;
                 }
             }
@@ -354,7 +356,7 @@ namespace HackTris.EngineLib {
                 this.posPannello.X = 600f;
                 if (Input.B)
                 {
-                    HackTris_360.Game.Sfx.b.Play(HackTris.Game.Var.sfx, 0f, 0f);
+                    Sfx.b.Play(Var.sfx, 0f, 0f);
                     this.CreditsActive = false;
                 }
             }
@@ -374,13 +376,13 @@ namespace HackTris.EngineLib {
         /// </summary>
         private void SaveGame()
         {
-            if (HackTris.Game.Var.score > HackTris.Game.Var.scoreRecord && !this.DataSaved)
+            if (Var.score > Var.scoreRecord && !this.DataSaved)
             {
                 Scene.storage.SaveData();
                 if (Scene.storage.SaveDone)
                 {
                     this.DataSaved = true;
-                    HackTris.Game.Var.scoreRecord = HackTris.Game.Var.score;
+                    Var.scoreRecord = Var.score;
                     // Clears the flag so a later save reports its own result.
                     Scene.storage.SaveDone = false;
                 }
