@@ -220,16 +220,16 @@ namespace HackTris.EngineLib {
                 this.posPannello.X = 600f;
                 if (Input.Y)
                 {
-                    int num = 0;
-                    if (Var.volume == 0.5f && num == 0)
+                    int volumeChange = 0;
+                    if (Var.volume == 0.5f && volumeChange == 0)
                     {
-                        num = 1;
+                        volumeChange = 1;
                     }
-                    if (Var.volume == 0f && num == 0)
+                    if (Var.volume == 0f && volumeChange == 0)
                     {
-                        num = 2;
+                        volumeChange = 2;
                     }
-                    switch (num)
+                    switch (volumeChange)
                     {
                         case 1:
                             Var.volume = 0f;
@@ -245,16 +245,16 @@ namespace HackTris.EngineLib {
                 }
                 if (Input.X)
                 {
-                    int num2 = 0;
-                    if (Var.sfx == 0.5f && num2 == 0)
+                    int sfxChange = 0;
+                    if (Var.sfx == 0.5f && sfxChange == 0)
                     {
-                        num2 = 1;
+                        sfxChange = 1;
                     }
-                    if (Var.sfx == 0f && num2 == 0)
+                    if (Var.sfx == 0f && sfxChange == 0)
                     {
-                        num2 = 2;
+                        sfxChange = 2;
                     }
-                    switch (num2)
+                    switch (sfxChange)
                     {
                         case 1:
                             Var.sfx = 0f;
@@ -306,8 +306,8 @@ namespace HackTris.EngineLib {
                     angle2 = MathHelper.ToRadians(30f);
                 }
                 // Rotation is around the texture centre so the dial turns in place.
-                b.Draw(this.bottoneRadiale.texture, new Vector2(600f, 245f), default(Rectangle?), Color.White, angle, new Vector2(this.bottoneRadiale.texture.Width / 2, this.bottoneRadiale.texture.Height / 2), 1.0f, SpriteEffects.None, 0.0f);
-                b.Draw(this.bottoneRadiale2.texture, new Vector2(600f, 340f), default(Rectangle?), Color.White, angle2, new Vector2(this.bottoneRadiale2.texture.Width / 2, this.bottoneRadiale2.texture.Height / 2), 1.0f, SpriteEffects.None, 0.0f);
+                b.Draw(this.bottoneRadiale.texture, new Vector2(600f, 245f), null, Color.White, angle, new Vector2(this.bottoneRadiale.texture.Width / 2, this.bottoneRadiale.texture.Height / 2), 1.0f, SpriteEffects.None, 0.0f);
+                b.Draw(this.bottoneRadiale2.texture, new Vector2(600f, 340f), null, Color.White, angle2, new Vector2(this.bottoneRadiale2.texture.Width / 2, this.bottoneRadiale2.texture.Height / 2), 1.0f, SpriteEffects.None, 0.0f);
             }
         }
 
@@ -339,7 +339,7 @@ namespace HackTris.EngineLib {
                 b.Draw(this.spriteScoresBackGround.texture, this.posHightScoreMenu, Color.White);
                 // A null gamertag is drawn as an empty string.
                 b.DrawString(this.fontHighScore, Input.gamer.Gamertag ?? "", new Vector2(this.posHightScoreMenu.X + 655f, 120f), Color.White);
-                b.DrawString(this.fontHighScore, string.Concat(Var.scoreRecord), new Vector2(this.posHightScoreMenu.X + 655f, 170f), Color.White);
+                b.DrawString(this.fontHighScore, Var.scoreRecord.ToString(), new Vector2(this.posHightScoreMenu.X + 655f, 170f), Color.White);
                 // B is ignored until the panel has finished sliding in.
                 if (Input.B && this.posHightScoreMenu.X <= 0f)
                 {
