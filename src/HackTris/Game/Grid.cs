@@ -62,7 +62,7 @@ namespace HackTris.Game
                 {
                     // Input is ignored for the first 2500 ms, while the HUD shows its start
                     // banner.
-                    if (hud.timerStart >= (float)2500)
+                    if (hud.timerStart >= 2500f)
                     {
                         GetInput();
                     }
@@ -105,7 +105,7 @@ namespace HackTris.Game
             b.Draw(texture, new Vector2(0, 0), Color.White);
             // The grid is hidden while the wrong-move banner shows, because wrongMove stays true
             // until the HUD clears it.
-            if (!Scene.gameOver.Run() && ready && hud.timerStart >= (float)2500 && !wrongMove)
+            if (!Scene.gameOver.Run() && ready && hud.timerStart >= 2500f && !wrongMove)
             {
                 for (int n = 0; n < grid.Count(); n++)
                 {
@@ -287,7 +287,7 @@ namespace HackTris.Game
                 for (int n2 = 0; n2 < 8; n2++)
                 {
                     grid.Add(new Tile(c, rand.Next(1, 10),
-                        new Vector2((float)(577 + (72 * n2)), (float)71 + 72 * n1)));
+                        new Vector2(577 + 72 * n2, 71 + 72 * n1)));
                 }
             }
             //verifiche tris

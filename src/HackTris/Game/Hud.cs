@@ -48,13 +48,13 @@ namespace HackTris.Game
             points.Update(gameTime, grid.tris, DisplayNewTarget);
 
             // The 2500 ms start phase freezes the countdown and, through Grid, the player's input.
-            if (timerStart < (float)2500)
+            if (timerStart < 2500f)
             {
                 timerStart += (float)gameTime.ElapsedGameTime.TotalMilliseconds;
                 timerStartBlink += (float)gameTime.ElapsedGameTime.TotalMilliseconds;
             }
             // The countdown pauses while a line or a wrong move is being shown.
-            if (!grid.tris && !grid.wrongMove && timerStart >= (float)2500)
+            if (!grid.tris && !grid.wrongMove && timerStart >= 2500f)
             {
                 Var.timer -= (float)gameTime.ElapsedGameTime.TotalSeconds;
             }
@@ -122,14 +122,14 @@ namespace HackTris.Game
             }
             // The start banner is solid for the first second. After that, in each 300 ms cycle it
             // is hidden for 100 ms and shown for 200 ms, until 2500 ms.
-            if (timerStart < (float)1000)
+            if (timerStart < 1000f)
             {
                 b.Draw(spriteStart.texture, new Vector2(0, 0), Color.White);
             }
-            if (timerStart <= (float)2500 && timerStartBlink >= (float)100)
+            if (timerStart <= 2500f && timerStartBlink >= 100f)
             {
                 b.Draw(spriteStart.texture, new Vector2(0, 0), Color.White);
-                if (timerStartBlink >= (float)300)
+                if (timerStartBlink >= 300f)
                 {
                     timerStartBlink = 0f;
                 }
